@@ -88,7 +88,7 @@ public partial class Alipay_Notify : Page
         {
             reader.Close();
         }
-        string a_strUrl = "https://www.alipay.com/cooperate/gateway.do?";
+        string a_strUrl = System.Configuration.ConfigurationManager.AppSettings["AlipayGateway"];
         string s = str6;
         string str3 = str5;
         a_strUrl = a_strUrl + "service=notify_verify&partner=" + s + "&notify_id=" + base.Request.Form["notify_id"];

@@ -92,7 +92,7 @@ public partial class Alipay_Return : Page
         {
             reader.Close();
         }
-        string a_strUrl = "https://www.alipay.com/cooperate/gateway.do?";
+        string a_strUrl = System.Configuration.ConfigurationManager.AppSettings["AlipayGateway"];
         string s = str6;
         string str3 = str5;
         a_strUrl = a_strUrl + "service=notify_verify&partner=" + s + "&notify_id=" + base.Request.QueryString["notify_id"];

@@ -163,7 +163,7 @@ public partial class StandardPay : System.Web.UI.Page
         {
             total_fee = Convert.ToDecimal(sumprice);
         }
-        string gateway = "https://www.alipay.com/cooperate/gateway.do?";
+        string gateway = System.Configuration.ConfigurationManager.AppSettings["AlipayGateway"];
         string service = "trade_create_by_buyer";
         string sign_type = "MD5";
         string body = productname;

@@ -1,0 +1,5 @@
+using System.Web.UI;
+
+public partial class Admin_Admin_Btm : UserControl
+{
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Web;
+using System.Web.UI;
+
+//管理员登录检查：登录页(属于网站其余部分)登录后留下 Cookie "YX_Admin"
+public partial class Admin_YX_CheckLogin : UserControl
+{
+    protected override void OnInit(EventArgs e)
+    {
+        HttpCookie admin = Request.Cookies["YX_Admin"];
+        if (admin == null || admin.Value == "")
+        {
+            DrabeTra.DrabeTra_fc.Show_Msg("请先登录");
+            Response.End();
+        }
+        base.OnInit(e);
+    }
+}

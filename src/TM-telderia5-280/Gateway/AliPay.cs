@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Security.Cryptography;
 using System.Text;
 using System.Web;
 
@@ -44,13 +43,7 @@ namespace Gateway
                     url.Append(p.Key + "=" + HttpUtility.UrlEncode(p.Value, code) + "&");
                 }
             }
-            byte[] hash = new MD5CryptoServiceProvider().ComputeHash(code.GetBytes(prestr + key));
-            StringBuilder sign = new StringBuilder();
-            foreach (byte b in hash)
-            {
-                sign.Append(b.ToString("x2"));
-            }
-            return url + "sign=" + sign + "&sign_type=" + sign_type;
+            return url + "sign=" + Alipay_Return.GetMD5(prestr + key, _input_charset) + "&sign_type=" + sign_type;
         }
     }
 }

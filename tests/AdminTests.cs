@@ -70,12 +70,15 @@ public class AdminTests
     }
 
     [Fact]
-    public void Without_the_sign_in_cookie_the_page_is_refused()
+    public void Without_the_sign_in_cookie_or_with_an_unknown_key_the_page_is_refused()
     {
         Seed((1, 7, 50, 20, 0));
         var html = Site.Http.GetStringAsync(Site.Url + Page + "?YX_FS=del&YX_MID=1").Result;
         Assert.Contains("请先登录", html);
         Assert.DoesNotContain("dg1", html);
+        var request = new HttpRequestMessage(HttpMethod.Get, Site.Url + Page + "?YX_FS=del&YX_MID=1");
+        request.Headers.Add("Cookie", "YX_Admin=admin");
+        Assert.Contains("请先登录", Site.Http.Send(request).Content.ReadAsStringAsync().Result);
         Assert.Equal(1L, Worth(1, "yx_id"));
     }
 }

@@ -17,16 +17,16 @@ public class PaymentTests
         lock (AlipayGateway.Confirmed) AlipayGateway.Confirmed.Add("confirmed");
     }
 
-    static string Notify(string tradeStatus, string notifyId = "confirmed", string key = Key)
+    static string Notify(string tradeStatus, string notifyId = "confirmed", string key = Key, string query = "")
     {
         var fields = new Dictionary<string, string> { ["notify_id"] = notifyId, ["out_trade_no"] = "YX001", ["trade_status"] = tradeStatus, ["sign_type"] = "MD5" };
         fields["sign"] = Site.Sign(fields, key);
-        return Site.Get("payonline/Alipay/Alipay_Notify.aspx", out _, new FormUrlEncodedContent(fields));
+        return Site.Get("payonline/Alipay/Alipay_Notify.aspx" + query, out _, new FormUrlEncodedContent(fields));
     }
 
-    static string Return(out HttpResponseMessage response, string key = Key)
+    static string Return(out HttpResponseMessage response, string key = Key, string tradeStatus = "WAIT_SELLER_SEND_GOODS")
     {
-        var fields = new Dictionary<string, string> { ["notify_id"] = "confirmed", ["out_trade_no"] = "YX001", ["trade_no"] = "2026121100001", ["sign_type"] = "MD5" };
+        var fields = new Dictionary<string, string> { ["notify_id"] = "confirmed", ["out_trade_no"] = "YX001", ["trade_no"] = "2026121100001", ["trade_status"] = tradeStatus, ["sign_type"] = "MD5" };
         fields["sign"] = Site.Sign(fields, key);
         return Site.Get("payonline/Alipay/Alipay_Return.aspx?" + string.Join("&", fields.Select(f => f.Key + "=" + f.Value)), out response);
     }
@@ -88,9 +88,22 @@ public class PaymentTests
     }
 
     [Fact]
-    public void Return_marks_the_order_paid_and_sends_to_the_pay_state_page()
+    public void Notify_marks_the_signed_order_not_one_named_in_the_query_string()
     {
         Seed();
+        Site.Sql("insert into YX_OrderForm (yx_id, yx_orderformid, YX_OrderStart) values (6, 'YX002', 1)");
+        Assert.Equal("success", Notify("WAIT_SELLER_SEND_GOODS", query: "?out_trade_no=YX002"));
+        Assert.Equal(2L, Site.Sql("select YX_OrderStart from YX_OrderForm where yx_id=5"));
+        Assert.Equal(1L, Site.Sql("select YX_OrderStart from YX_OrderForm where yx_id=6"));
+    }
+
+    [Fact]
+    public void Return_marks_the_order_paid_once_paid_and_sends_to_the_pay_state_page()
+    {
+        Seed();
+        Return(out var unpaid, tradeStatus: "WAIT_BUYER_PAY");
+        Assert.Equal(Site.Url + "vipuser/Pay_state_info.aspx?orderid=5&YX_proID=9", unpaid.Headers.Location!.ToString());
+        Assert.Equal(1L, Site.Sql("select YX_OrderStart from YX_OrderForm"));
         Return(out var response);
         Assert.Equal(Site.Url + "vipuser/Pay_state_info.aspx?orderid=5&YX_proID=9", response.Headers.Location!.ToString());
         Assert.Equal(2L, Site.Sql("select YX_OrderStart from YX_OrderForm"));

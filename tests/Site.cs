@@ -10,6 +10,7 @@ using Xunit;
 public class Site : IDisposable
 {
     public const string Url = "http://127.0.0.1:8080/";
+    public const string AdminKey = "4f6c2a9e-admin";
     static readonly string Root = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../.."));
     static readonly string Db = Path.Combine(Path.GetTempPath(), "yx-test-" + Guid.NewGuid() + ".db");
     public static readonly HttpClient Http = new(new HttpClientHandler { AllowAutoRedirect = false, UseCookies = false });
@@ -18,6 +19,7 @@ public class Site : IDisposable
     public Site()
     {
         SqlServer.Start(Db, Path.Combine(Root, "src/TM-telderia5-280/App_Data/YX.sql"));
+        Sql("insert into YX_Admin values (1, 'admin', '" + AdminKey + "')");
         AlipayGateway.Start();
         host = Process.Start(new ProcessStartInfo("bash", "serve.sh host") { WorkingDirectory = Root })!;
         for (var until = DateTime.Now.AddMinutes(3); DateTime.Now < until; Thread.Sleep(1000))
@@ -44,7 +46,7 @@ public class Site : IDisposable
     public static string Get(string path, out HttpResponseMessage response, HttpContent? post = null)
     {
         var request = new HttpRequestMessage(post == null ? HttpMethod.Get : HttpMethod.Post, Url + path) { Content = post };
-        request.Headers.Add("Cookie", "YX_Admin=admin");
+        request.Headers.Add("Cookie", "YX_Admin=" + AdminKey);
         response = Http.Send(request);
         return response.Content.ReadAsStringAsync().Result;
     }

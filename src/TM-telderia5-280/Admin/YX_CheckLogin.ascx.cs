@@ -2,13 +2,13 @@ using System;
 using System.Web;
 using System.Web.UI;
 
-//管理员登录检查：登录页(属于网站其余部分)登录后留下 Cookie "YX_Admin"
+//管理员登录检查：登录页(属于网站其余部分)登录后把随机登录码记入 YX_Admin.yx_key 并留下 Cookie "YX_Admin"
 public partial class Admin_YX_CheckLogin : UserControl
 {
     protected override void OnInit(EventArgs e)
     {
         HttpCookie admin = Request.Cookies["YX_Admin"];
-        if (admin == null || admin.Value == "")
+        if (admin == null || admin.Value == "" || new DrabeTra.YX_sql().YX_Execint("select count(*) from YX_Admin where yx_key='" + admin.Value.Replace("'", "''") + "'") == 0)
         {
             DrabeTra.DrabeTra_fc.Show_Msg("请先登录");
             Response.End();

@@ -35,3 +35,8 @@ create table YX_UserInfo (
     yx_user nvarchar(50),
     yx_money money default 0
 );
+create table YX_Admin (
+    yx_id integer primary key,
+    yx_user nvarchar(50),
+    yx_key nvarchar(50)
+);

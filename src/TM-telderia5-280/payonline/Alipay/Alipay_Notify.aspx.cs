@@ -114,7 +114,7 @@ public partial class Alipay_Notify : Page
         str2 = str2 + str3;
         string str4 = GetMD5(str2);
         string str7 = base.Request.Form["sign"];
-        string str8 = base.Request["out_trade_no"].ToString().Replace("'", "''");
+        string str8 = base.Request.Form["out_trade_no"].ToString().Replace("'", "''");
         if ((str4 == str7) && (str == "true"))
         {
             if (base.Request.Form["trade_status"] == "WAIT_SELLER_SEND_GOODS")

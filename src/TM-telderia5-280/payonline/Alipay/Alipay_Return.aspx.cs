@@ -122,7 +122,10 @@ public partial class Alipay_Return : Page
         string str9 = base.Request["trade_no"].ToString().Replace("'", "''");
         if ((str4 == str7) && (str == "true"))
         {
-            sql.Executesql("update YX_OrderForm set YX_OrderStart=2 where yx_orderformid='" + str8 + "'");
+            if (base.Request.QueryString["trade_status"] == "WAIT_SELLER_SEND_GOODS")
+            {
+                sql.Executesql("update YX_OrderForm set YX_OrderStart=2 where yx_orderformid='" + str8 + "'");
+            }
             sql.Executesql("update YX_OrderForm set yx_zfborderid='" + str9 + "' where yx_orderformid='" + str8 + "'");
             string sql3 = "select yx_id,yx_proid from YX_OrderForm where yx_orderformid='" + str8 + "'";
             string str10 = "";

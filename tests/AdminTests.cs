@@ -76,9 +76,7 @@ public class AdminTests
         var html = Site.Http.GetStringAsync(Site.Url + Page + "?YX_FS=del&YX_MID=1").Result;
         Assert.Contains("请先登录", html);
         Assert.DoesNotContain("dg1", html);
-        var request = new HttpRequestMessage(HttpMethod.Get, Site.Url + Page + "?YX_FS=del&YX_MID=1");
-        request.Headers.Add("Cookie", "YX_Admin=admin");
-        Assert.Contains("请先登录", Site.Http.Send(request).Content.ReadAsStringAsync().Result);
+        Assert.Contains("请先登录", Site.Get(Page + "?YX_FS=del&YX_MID=1", out _, adminKey: "admin"));
         Assert.Equal(1L, Worth(1, "yx_id"));
     }
 }

@@ -43,10 +43,10 @@ public class Site : IDisposable
         return new SqliteCommand(sql, db).ExecuteScalar();
     }
 
-    public static string Get(string path, out HttpResponseMessage response, HttpContent? post = null)
+    public static string Get(string path, out HttpResponseMessage response, HttpContent? post = null, string adminKey = AdminKey)
     {
         var request = new HttpRequestMessage(post == null ? HttpMethod.Get : HttpMethod.Post, Url + path) { Content = post };
-        request.Headers.Add("Cookie", "YX_Admin=" + AdminKey);
+        request.Headers.Add("Cookie", "YX_Admin=" + adminKey);
         response = Http.Send(request);
         return response.Content.ReadAsStringAsync().Result;
     }

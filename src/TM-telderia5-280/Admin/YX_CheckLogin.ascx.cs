@@ -8,7 +8,10 @@ public partial class Admin_YX_CheckLogin : UserControl
     protected override void OnInit(EventArgs e)
     {
         HttpCookie admin = Request.Cookies["YX_Admin"];
-        if (admin == null || admin.Value == "" || new DrabeTra.YX_sql().YX_Execint("select count(*) from YX_Admin where yx_key='" + admin.Value.Replace("'", "''") + "'") == 0)
+        DrabeTra.YX_sql sql = new DrabeTra.YX_sql();
+        int signed = (admin == null || admin.Value == "") ? 0 : sql.YX_Execint("select count(*) from YX_Admin where yx_key='" + admin.Value.Replace("'", "''") + "'");
+        sql.Close();
+        if (signed == 0)
         {
             DrabeTra.DrabeTra_fc.Show_Msg("请先登录");
             Response.End();

@@ -13,7 +13,7 @@ public partial class Alipay_Notify : Page
     {
         MD5 md = new MD5CryptoServiceProvider();
         byte[] buffer = md.ComputeHash(Encoding.GetEncoding("utf-8").GetBytes(s));
-        StringBuilder builder = new StringBuilder(0x20);
+        StringBuilder builder = new StringBuilder(32);
         for (int i = 0; i < buffer.Length; i++)
         {
             builder.Append(buffer[i].ToString("x").PadLeft(2, '0'));
@@ -68,16 +68,16 @@ public partial class Alipay_Notify : Page
     protected void Page_Load(object sender, EventArgs e)
     {
         DrabeTra.YX_sql sql = new DrabeTra.YX_sql();
-        string str5 = "";
-        string str6 = "";
+        string key = "";
+        string partner = "";
         string sql2 = "SELECT * FROM YX_Onlinepayment where yx_id=1";
         System.Data.SqlClient.SqlDataReader reader = sql.Re_dr(sql2);
         try
         {
             if (reader.Read())
             {
-                str5 = reader[2].ToString();
-                str6 = reader[3].ToString();
+                key = reader[2].ToString();
+                partner = reader[3].ToString();
             }
         }
         catch (Exception exception)
@@ -89,52 +89,48 @@ public partial class Alipay_Notify : Page
             reader.Close();
         }
         string a_strUrl = System.Configuration.ConfigurationManager.AppSettings["AlipayGateway"];
-        string s = str6;
-        string str3 = str5;
-        a_strUrl = a_strUrl + "service=notify_verify&partner=" + s + "&notify_id=" + base.Request.Form["notify_id"];
-        string str = this.Get_Http(a_strUrl, 0x1d4c0);
-        NameValueCollection form = base.Request.Form;
-        string[] allKeys = form.AllKeys;
-        string[] strArray3 = BubbleSort(allKeys);
-        string str2 = "";
-        for (int index = 0; index < strArray3.Length; index++)
+        a_strUrl = a_strUrl + "service=notify_verify&partner=" + partner + "&notify_id=" + base.Request.Form["notify_id"];
+        string responseTxt = this.Get_Http(a_strUrl, 120000);
+        string[] sortedKeys = BubbleSort(base.Request.Form.AllKeys);
+        string prestr = "";
+        for (int index = 0; index < sortedKeys.Length; index++)
         {
-            if ((((base.Request.Form[strArray3[index]] != "") && (strArray3[index] != "sign")) && (strArray3[index] != "sign_type")))
+            if ((((base.Request.Form[sortedKeys[index]] != "") && (sortedKeys[index] != "sign")) && (sortedKeys[index] != "sign_type")))
             {
-                if (index == (strArray3.Length - 1))
+                if (index == (sortedKeys.Length - 1))
                 {
-                    str2 = str2 + strArray3[index] + "=" + base.Request.Form[strArray3[index]];
+                    prestr = prestr + sortedKeys[index] + "=" + base.Request.Form[sortedKeys[index]];
                 }
                 else
                 {
-                    str2 = str2 + strArray3[index] + "=" + base.Request.Form[strArray3[index]] + "&";
+                    prestr = prestr + sortedKeys[index] + "=" + base.Request.Form[sortedKeys[index]] + "&";
                 }
             }
         }
-        str2 = str2 + str3;
-        string str4 = GetMD5(str2);
-        string str7 = base.Request.Form["sign"];
-        string str8 = base.Request.Form["out_trade_no"].ToString().Replace("'", "''");
-        if ((str4 == str7) && (str == "true"))
+        prestr = prestr + key;
+        string mysign = GetMD5(prestr);
+        string sign = base.Request.Form["sign"];
+        string out_trade_no = base.Request.Form["out_trade_no"].Replace("'", "''");
+        if ((mysign == sign) && (responseTxt == "true"))
         {
             if (base.Request.Form["trade_status"] == "WAIT_SELLER_SEND_GOODS")
             {
-                sql.Executesql("update YX_OrderForm set YX_OrderStart=2 where yx_orderformid='" + str8 + "'");
+                sql.Executesql("update YX_OrderForm set YX_OrderStart=2 where yx_orderformid='" + out_trade_no + "'");
                 base.Response.Write("success");
             }
             else if (base.Request.Form["trade_status"] == "WAIT_BUYER_CONFIRM_GOODS")
             {
-                sql.Executesql("update YX_OrderForm set YX_OrderStart=3 where yx_orderformid='" + str8 + "'");
+                sql.Executesql("update YX_OrderForm set YX_OrderStart=3 where yx_orderformid='" + out_trade_no + "'");
                 base.Response.Write("success");
             }
             else if (base.Request.Form["trade_status"] == "TRADE_FINISHED")
             {
-                sql.Executesql("update YX_OrderForm set YX_OrderStart=4 where yx_orderformid='" + str8 + "'");
+                sql.Executesql("update YX_OrderForm set YX_OrderStart=4 where yx_orderformid='" + out_trade_no + "'");
                 base.Response.Write("success");
             }
             else if (base.Request.Form["trade_status"] == "TRADE_CLOSED")
             {
-                sql.Executesql("update YX_OrderForm set YX_OrderStart=6 where yx_orderformid='" + str8 + "'");
+                sql.Executesql("update YX_OrderForm set YX_OrderStart=6 where yx_orderformid='" + out_trade_no + "'");
                 base.Response.Write("success");
             }
             else

@@ -16,7 +16,7 @@ public partial class Alipay_Return : Page
     {
         MD5 md = new MD5CryptoServiceProvider();
         byte[] buffer = md.ComputeHash(Encoding.GetEncoding(_input_charset).GetBytes(s));
-        StringBuilder builder = new StringBuilder(0x20);
+        StringBuilder builder = new StringBuilder(32);
         for (int i = 0; i < buffer.Length; i++)
         {
             builder.Append(buffer[i].ToString("x").PadLeft(2, '0'));
@@ -72,16 +72,16 @@ public partial class Alipay_Return : Page
     {
         DrabeTra.YX_sql sql = new DrabeTra.YX_sql();
         DrabeTra.SolsaLio_DB cb = new DrabeTra.SolsaLio_DB();
-        string str5 = "";
-        string str6 = "";
+        string key = "";
+        string partner = "";
         string sql2 = "SELECT * FROM YX_Onlinepayment where yx_id=1";
         System.Data.SqlClient.SqlDataReader reader = sql.Re_dr(sql2);
         try
         {
             if (reader.Read())
             {
-                str5 = reader[2].ToString();
-                str6 = reader[3].ToString();
+                key = reader[2].ToString();
+                partner = reader[3].ToString();
             }
         }
         catch (Exception exception)
@@ -93,50 +93,46 @@ public partial class Alipay_Return : Page
             reader.Close();
         }
         string a_strUrl = System.Configuration.ConfigurationManager.AppSettings["AlipayGateway"];
-        string s = str6;
-        string str3 = str5;
-        a_strUrl = a_strUrl + "service=notify_verify&partner=" + s + "&notify_id=" + base.Request.QueryString["notify_id"];
-        string str = this.Get_Http(a_strUrl, 0x1d4c0);
-        NameValueCollection queryString = base.Request.QueryString;
-        string[] allKeys = queryString.AllKeys;
-        string[] strArray3 = BubbleSort(allKeys);
-        StringBuilder builder = new StringBuilder();
-        for (int index = 0; index < strArray3.Length; index++)
+        a_strUrl = a_strUrl + "service=notify_verify&partner=" + partner + "&notify_id=" + base.Request.QueryString["notify_id"];
+        string responseTxt = this.Get_Http(a_strUrl, 120000);
+        string[] sortedKeys = BubbleSort(base.Request.QueryString.AllKeys);
+        StringBuilder prestr = new StringBuilder();
+        for (int index = 0; index < sortedKeys.Length; index++)
         {
-            if ((((base.Request.QueryString[strArray3[index]] != "") && (strArray3[index] != "sign")) && (strArray3[index] != "sign_type")))
+            if ((((base.Request.QueryString[sortedKeys[index]] != "") && (sortedKeys[index] != "sign")) && (sortedKeys[index] != "sign_type")))
             {
-                if (index == (strArray3.Length - 1))
+                if (index == (sortedKeys.Length - 1))
                 {
-                    builder.Append(strArray3[index] + "=" + base.Request.QueryString[strArray3[index]]);
+                    prestr.Append(sortedKeys[index] + "=" + base.Request.QueryString[sortedKeys[index]]);
                 }
                 else
                 {
-                    builder.Append(strArray3[index] + "=" + base.Request.QueryString[strArray3[index]] + "&");
+                    prestr.Append(sortedKeys[index] + "=" + base.Request.QueryString[sortedKeys[index]] + "&");
                 }
             }
         }
-        builder.Append(str3);
-        string str4 = GetMD5(builder.ToString(), "utf-8");
-        string str7 = base.Request.QueryString["sign"];
-        string str8 = base.Request["out_trade_no"].ToString().Replace("'", "''");
-        string str9 = base.Request["trade_no"].ToString().Replace("'", "''");
-        if ((str4 == str7) && (str == "true"))
+        prestr.Append(key);
+        string mysign = GetMD5(prestr.ToString(), "utf-8");
+        string sign = base.Request.QueryString["sign"];
+        string out_trade_no = base.Request["out_trade_no"].Replace("'", "''");
+        string trade_no = base.Request["trade_no"].Replace("'", "''");
+        if ((mysign == sign) && (responseTxt == "true"))
         {
             if (base.Request.QueryString["trade_status"] == "WAIT_SELLER_SEND_GOODS")
             {
-                sql.Executesql("update YX_OrderForm set YX_OrderStart=2 where yx_orderformid='" + str8 + "'");
+                sql.Executesql("update YX_OrderForm set YX_OrderStart=2 where yx_orderformid='" + out_trade_no + "'");
             }
-            sql.Executesql("update YX_OrderForm set yx_zfborderid='" + str9 + "' where yx_orderformid='" + str8 + "'");
-            string sql3 = "select yx_id,yx_proid from YX_OrderForm where yx_orderformid='" + str8 + "'";
-            string str10 = "";
-            string str11 = "";
+            sql.Executesql("update YX_OrderForm set yx_zfborderid='" + trade_no + "' where yx_orderformid='" + out_trade_no + "'");
+            string sql3 = "select yx_id,yx_proid from YX_OrderForm where yx_orderformid='" + out_trade_no + "'";
+            string orderid = "";
+            string proid = "";
             System.Data.SqlClient.SqlDataReader reader2 = sql.Re_dr(sql3);
             if (reader2.Read())
             {
-                str10 = reader2["yx_id"].ToString();
-                str11 = reader2["yx_proid"].ToString();
+                orderid = reader2["yx_id"].ToString();
+                proid = reader2["yx_proid"].ToString();
             }
-            base.Response.Redirect(string.Concat(new object[] { "", cb.System_Http(), "/vipuser/Pay_state_info.aspx?orderid=", str10, "&YX_proID=", str11, "" }));
+            base.Response.Redirect(cb.System_Http() + "/vipuser/Pay_state_info.aspx?orderid=" + orderid + "&YX_proID=" + proid);
             reader2.Close();
             reader2.Dispose();
         }

@@ -8,7 +8,7 @@ using System.Web.UI.WebControls;
 
 public partial class Alipay_Alipay_FanKui : Page
 {
-    private string falg = "";
+    private string flag = "";
     private string id = "";
     private string money = "";
     private DrabeTra.YX_sql Exc_sql = new DrabeTra.YX_sql();
@@ -81,8 +81,8 @@ public partial class Alipay_Alipay_FanKui : Page
         {
             string selectCommandText = "";
             this.Exc_sql.Open();
-            string str2 = HttpContext.Current.Request["Stat"];
-            switch (str2)
+            string stat = HttpContext.Current.Request["Stat"];
+            switch (stat)
             {
                 case "reging":
                     selectCommandText = "select * from YX_Worth where yx_start=0  order by yx_id desc";
@@ -159,12 +159,12 @@ public partial class Alipay_Alipay_FanKui : Page
 
     protected void Page_Load(object sender, EventArgs e)
     {
-        this.falg = HttpContext.Current.Request["YX_FS"];
+        this.flag = HttpContext.Current.Request["YX_FS"];
         int recordId;
         this.id = int.TryParse(HttpContext.Current.Request["YX_MID"], out recordId) ? recordId.ToString() : "0";
         if (!this.IsPostBack)
         {
-            if (this.falg == "del")
+            if (this.flag == "del")
             {
                 this.Exc_sql.Open();
                 this.sql = "delete from YX_Worth where yx_id=" + this.id + "";
@@ -172,7 +172,7 @@ public partial class Alipay_Alipay_FanKui : Page
                 this.Exc_sql.Close();
                 DrabeTra.DrabeTra_fc.Show_Msg("操作成功", "?");
             }
-            else if (this.falg == "edit")
+            else if (this.flag == "edit")
             {
                 this.Exc_sql.Open();
                 this.startorderid = this.Exc_sql.YX_Execint("select yx_orderidstart from yx_worth where yx_id=" + this.id + " and yx_start=0");
@@ -198,7 +198,7 @@ public partial class Alipay_Alipay_FanKui : Page
                 }
                 this.Exc_sql.Close();
             }
-            else if ((this.falg == null) || (this.falg == ""))
+            else if ((this.flag == null) || (this.flag == ""))
             {
                 this.bind();
             }
@@ -235,8 +235,8 @@ public partial class Alipay_Alipay_FanKui : Page
     protected void sic(object sender, EventArgs e)
     {
         string selectCommandText = "";
-        string str = HttpContext.Current.Request["Stat"];
-        switch (str)
+        string stat = HttpContext.Current.Request["Stat"];
+        switch (stat)
         {
             case "reging":
                 selectCommandText = "select * from YX_Worth where yx_start=0  order by yx_id desc";
